@@ -145,8 +145,8 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		public int GetNextAvailableSiteID()
 		{
 			// The next ID is one above the highest existing site ID. For example, sites 1, 2 and 5
-			// give 6. Gaps are never reused.
-			int lastSiteID = int.MinValue;
+			// give 6, and no site gives 1. Gaps are never reused.
+			int lastSiteID = 0;
 			foreach (WebSite webSite in WebSites)
 			{
 				if (lastSiteID < webSite.SiteID)
@@ -168,10 +168,10 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			{
 				if (webSite.Port == port)
 				{
-					return false;
+					return true;
 				}
 			}
-			return true;
+			return false;
 		}
 
 
@@ -197,14 +197,17 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		/// <returns></returns>
 		public WebSite AddWebSite(String siteName, Int32 port, String physicalPath, AppPool appPool)
 		{
-			// The return value is treated as "free" here. Create is only reached when PortOccupied
-			// returns true.
-			if (!PortOccupied(port))
+			if (PortOccupied(port))
 			{
 				throw new Exception (String.Format("Port {0} is occupied", port.ToString()));
 			}
 
 			WebSite webSite = WebSite.Create(this, siteName, port, physicalPath);
+			if (appPool != null)
+			{
+				webSite.WebVirtualDir.Properties.SetPropertyValue("AppPoolId", appPool.Name);
+				webSite.WebVirtualDir.CommitChanges();
+			}
 
 			// The site list is reloaded so it includes the site just created.
 			Refresh();

@@ -171,9 +171,9 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			{
 				try
 				{
-                    // A binding ":80:" becomes "80", which gives 80. A binding with an IP address
-                    // or host name fails to parse and yields -1.
-                    return Convert.ToInt32(ServerBindings.Replace(":", ""));
+                    // A binding is IP:port:host, so ":80:" and "10.0.0.5:80:shop" both give 80. A
+                    // port that fails to parse yields -1.
+                    return Convert.ToInt32(ServerBindings.Split(':')[1]);
 				}
 				catch (Exception)
 				{

@@ -134,9 +134,9 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 
 		public Boolean AccessScript
 		{
-			// Reads the value as a string. This throws if the value is stored as a bool or is
-			// missing.
-			get { return (Properties["AccessScript"].StringValue.ToUpper() == "TRUE");  }
+			// Convert.ToBoolean accepts either a bool or a "True"/"False" string, whichever way
+			// the value is stored.
+			get { return Convert.ToBoolean(Properties["AccessScript"].Value); }
 		}
 		#endregion
 
