@@ -55,5 +55,24 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Tests
 
 			Assert.Equal(1, new Service("localhost").GetNextAvailableSiteID());
 		}
+
+		[Fact]
+		public void PropertyIsClearedBySettingNull()
+		{
+			WebSite webSite = new Service("localhost").WebSites[0];
+			webSite.ServerComment = null;
+			webSite.CommitChanges();
+
+			Assert.False(new Service("localhost").WebSites[0].Properties.HasProperty("ServerComment"));
+		}
+
+		[Fact]
+		public void DisposeReleasesTheEntry()
+		{
+			Service service = new Service("localhost");
+			service.Dispose();
+
+			Assert.Throws<ObjectDisposedException>(() => service.ServiceEntry.Children);
+		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Tests
 	/// </summary>
 	public abstract class MetaBaseTest : IDisposable
 	{
-		private String folder = Directory.CreateTempSubdirectory().FullName;
+		protected String folder = Directory.CreateTempSubdirectory().FullName;
 
 		protected MetaBaseTest()
 		{

@@ -100,7 +100,22 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Tests
 		[Fact]
 		public void RestartsIIS()
 		{
-			new Service("localhost").Restart();
+			// An iisreset.exe ahead on PATH writes down the arguments it is given.
+			String iisReset = Path.Combine(folder, "iisreset.exe");
+			File.WriteAllText(iisReset, "#!/bin/sh\necho \"$*\" > '" + iisReset + ".arguments'\n");
+			File.SetUnixFileMode(iisReset, UnixFileMode.UserRead | UnixFileMode.UserExecute);
+			String path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+			try
+			{
+				new Service("localhost").Restart();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+
+			Assert.Equal("localhost", File.ReadAllText(iisReset + ".arguments").Trim());
 		}
 	}
 }

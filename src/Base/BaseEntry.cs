@@ -192,7 +192,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Base
 		private bool disposed = false;
 
 		/// <summary>
-		/// Cleanup of this object
+		/// Cleanup of this object: releases the source entry.
 		/// </summary>
 		public void Dispose()
 		{
@@ -200,6 +200,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Base
 			{
 				return;
 			}
+			SourceEntry.Dispose();
 			disposed = true;
 		}
 

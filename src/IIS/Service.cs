@@ -219,16 +219,17 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		/// </summary>
 		public void Restart()
 		{
-            // iisreset is run from the system folder of the local machine, even when
-            // ServiceAddress names a remote server.
+            // iisreset is run from the system folder of the local machine, and is given
+            // ServiceAddress as the computer to reset.
             string systemDir = Environment.GetFolderPath(Environment.SpecialFolder.System);
             String path = Path.Combine(systemDir, "iisreset.exe");
 
             
-            Process process = Process.Start(path);
-
-            // Blocks until the reset has finished.
-            process.WaitForExit();
+            using (Process process = Process.Start(path, new String[] { ServiceAddress }))
+            {
+                // Blocks until the reset has finished.
+                process.WaitForExit();
+            }
 		}
 		#endregion
 

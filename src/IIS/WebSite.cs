@@ -197,9 +197,11 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			get
 			{
 				// A fresh entry is bound here so the state is read from the server and not from
-				// the cached properties.
-				DirectoryEntry test = new DirectoryEntry(SourceEntry.Path);
-				return (WebSiteStates)Convert.ToInt32(test.Properties["ServerState"].Value);
+				// the cached properties, and released once it is read.
+				using (DirectoryEntry test = new DirectoryEntry(SourceEntry.Path))
+				{
+					return (WebSiteStates)Convert.ToInt32(test.Properties["ServerState"].Value);
+				}
 			}
 		}
 
@@ -346,8 +348,10 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			// The target is passed as "W3SVC/<id>", for example "-s W3SVC/4".
 			String argument = "-s W3SVC/" + SiteID.ToString();
 			
-			// The tool runs on the local machine and is not waited on.
-			Process.Start (path, argument);
+			// The tool runs on the local machine and is not waited on; only its handle is released.
+			using (Process.Start (path, argument))
+			{
+			}
 		}
 
 		#endregion

@@ -6,15 +6,17 @@ using System.Xml.Linq;
 namespace System.DirectoryServices
 {
 	/// <summary>
-	/// One node of the metabase. It reads its node's properties when first used and keeps them.
+	/// One node of the metabase. It reads its node's properties when first used and keeps them
+	/// until it is disposed.
 	/// </summary>
-	public class DirectoryEntry
+	public class DirectoryEntry : IDisposable
 	{
 		#region private fields
 		private String path;
 		private String schemaClassName;
 		private PropertyCollection properties;
 		private Boolean isNew;
+		private Boolean disposed;
 		#endregion
 
 		#region constructors
@@ -128,13 +130,26 @@ namespace System.DirectoryServices
 			MetaBase.Save(document);
 			return null;
 		}
+
+		/// <summary>
+		/// Lets go of the node read; a disposed entry throws when used.
+		/// </summary>
+		public void Dispose()
+		{
+			properties = null;
+			disposed = true;
+		}
 		#endregion
 
 		/// <summary>
-		/// Reads the node on first use; another server or a path that names no node throws.
+		/// Reads the node on first use; another server, a path that names no node or a disposed entry throws.
 		/// </summary>
 		private void Bind()
 		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException(GetType().Name);
+			}
 			if (properties != null)
 			{
 				return;
