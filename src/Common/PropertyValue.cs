@@ -35,7 +35,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Common
 			{
 				// A set that replaces an existing non-null value must keep the same runtime type.
 				// For example, an Int32 cannot be replaced by a String. An unset or null value
-				// accepts any type, and a null value clears the property.
+				// accepts any type, and setting null clears the property.
 				if (value != null && entry.Properties.Contains(PropertyName) && entry.Properties[PropertyName].Value != null) 
 				{
 					String oldTypeString = entry.Properties[PropertyName].Value.GetType().ToString();
