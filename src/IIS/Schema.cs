@@ -60,10 +60,10 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		/// </summary>
 		public AppIsolated AppIsolated
 		{
-			get { return m_AppIsolated; }
-			private set { m_AppIsolated = value; }
+			get { return appIsolated; }
+			private set { appIsolated = value; }
 		}
-		private AppIsolated m_AppIsolated;
+		private AppIsolated appIsolated;
 
 		/// <summary>
 		/// Check if directory entry is a schema entry

@@ -20,11 +20,11 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		/// Initialize an instance of a VirtualDirectory
 		/// </summary>
 		/// <param name="entry"></param>
-		/// <param name="webVirtualDiry"></param>
-		public VirtualDirectory(DirectoryEntry entry, WebVirtualDir webVirtualDiry)
+		/// <param name="webVirtualDir"></param>
+		public VirtualDirectory(DirectoryEntry entry, WebVirtualDir webVirtualDir)
 			: base (entry)
 		{
-			WebVirtualDir = webVirtualDiry;
+			WebVirtualDir = webVirtualDir;
 		}
 		#endregion
 
@@ -56,10 +56,10 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		#region properties
 		public WebVirtualDir WebVirtualDir
 		{
-			get { return webVirutalDir; }
-			private set { webVirutalDir = value; }
+			get { return webVirtualDir; }
+			private set { webVirtualDir = value; }
 		}
-		private WebVirtualDir webVirutalDir;
+		private WebVirtualDir webVirtualDir;
 
 		public DirectoryEntry VirtualDirectoryEntry
 		{

@@ -69,7 +69,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			Service = service;
 		}
 		#endregion
-		#region overries
+		#region overrides
 		/// <summary>
 		/// Same check as the base guard, with a message that names the missing node.
 		/// </summary>
@@ -198,9 +198,9 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 			{
 				// A fresh entry is bound here so the state is read from the server and not from
 				// the cached properties, and released once it is read.
-				using (DirectoryEntry test = new DirectoryEntry(SourceEntry.Path))
+				using (DirectoryEntry currentEntry = new DirectoryEntry(SourceEntry.Path))
 				{
-					return (WebSiteStates)Convert.ToInt32(test.Properties["ServerState"].Value);
+					return (WebSiteStates)Convert.ToInt32(currentEntry.Properties["ServerState"].Value);
 				}
 			}
 		}
@@ -247,29 +247,29 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		{
 			// The ID is taken from the service's site list at the last refresh.
 			String newSiteID = service.GetNextAvailableSiteID().ToString();
-            DirectoryEntry tempWebSiteEntry = service.Children.Add(newSiteID, SCHEMA_CLASS_NAME);
+            DirectoryEntry webSiteEntry = service.Children.Add(newSiteID, SCHEMA_CLASS_NAME);
 			// The entry is committed first, so the node exists before its children are added and
 			// before its ID is used.
-			tempWebSiteEntry.Properties["ServerComment"][0] = siteName;
-            tempWebSiteEntry.CommitChanges();
+			webSiteEntry.Properties["ServerComment"][0] = siteName;
+            webSiteEntry.CommitChanges();
 
-            WebSite tempWebSite = new WebSite(tempWebSiteEntry, service);
+            WebSite webSite = new WebSite(webSiteEntry, service);
 
             // ASP.NET 2.0 is registered only when the major version is 6.
             if (service.MajorVersionNumber == 6)
 			{
-				tempWebSite.ApplyASPNETV2();
+				webSite.ApplyASPNETV2();
 			}
 
             // The root must exist before the site is saved again. The local wrapper does not learn
             // of it until the Refresh inside CommitChanges.
-            WebVirtualDir tempWebVirualDir = WebVirtualDir.Create(tempWebSite, physicalPath);
+            WebVirtualDir tempWebVirualDir = WebVirtualDir.Create(webSite, physicalPath);
             
-            tempWebSite.Port = port;
+            webSite.Port = port;
             // This commit writes the port binding and reloads the site, which picks up the new
             // root.
-            tempWebSite.CommitChanges();
-            return tempWebSite;
+            webSite.CommitChanges();
+            return webSite;
 		}
 		#endregion
 

@@ -87,11 +87,11 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		/// <summary>
 		/// Checks if the virtual directory exists.
 		/// </summary>
-		/// <param name="vritualDirectoryName">The name of the virtual directory</param>
+		/// <param name="virtualDirectoryName">The name of the virtual directory</param>
 		/// <returns></returns>
-		public bool VirtualDirectoryExists(String vritualDirectoryName)
+		public bool VirtualDirectoryExists(String virtualDirectoryName)
 		{
-			return (FindVirtualDirectory(vritualDirectoryName) != null);
+			return (FindVirtualDirectory(virtualDirectoryName) != null);
 		}
 
 		/// <summary>
