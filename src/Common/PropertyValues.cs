@@ -49,7 +49,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.Common
 				// adding the names that follow.
 				foreach (String prop in propertyNames)
 				{
-					this.properties.Add(prop, PropertyValue.Create(entry, prop.ToString()));
+					this.properties.Add(prop, PropertyValue.Create(entry, prop));
 				}
 			}
 			catch (Exception)

@@ -49,9 +49,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 		{
 			// Only "Syntax" is read, because the other property names of a schema property node
 			// are not needed.
-			String[] returnList = new String[1];
-			returnList[0] = "Syntax";
-			return returnList;
+			return new String[] { "Syntax" };
 		}
 		#endregion
 

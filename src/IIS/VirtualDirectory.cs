@@ -113,8 +113,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 
 			// The returned wrapper is not added to the root's VirtualDirectories list until that
 			// list is refreshed.
-			VirtualDirectory virtualDirectory = new VirtualDirectory(entry, webSite.WebVirtualDir);
-			return virtualDirectory;
+			return new VirtualDirectory(entry, webSite.WebVirtualDir);
 		}
 		#endregion
 		/// <summary>

@@ -263,7 +263,7 @@ namespace Alrato.Alvivel.Framework.General.DirectoryManager.IIS
 
             // The root must exist before the site is saved again. The local wrapper does not learn
             // of it until the Refresh inside CommitChanges.
-            WebVirtualDir tempWebVirualDir = WebVirtualDir.Create(webSite, physicalPath);
+            WebVirtualDir.Create(webSite, physicalPath);
             
             webSite.Port = port;
             // This commit writes the port binding and reloads the site, which picks up the new
